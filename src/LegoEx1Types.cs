@@ -27,6 +27,7 @@ namespace Robotics.LegoEx1
         /// Starts false. Set true by pressing A and never reset by this service; other services
         /// read it through Get.
         /// </summary>
+        [DataMember]
         public bool MotorEnabled;
     }
 

@@ -17,8 +17,8 @@ namespace Microsoft.Ccr.Core
 
     public class Port<T> : IPort
     {
-        private readonly Queue<T> _queue = new Queue<T>();
-        private readonly List<(bool Persist, Action<T> Handler)> _receivers = new List<(bool, Action<T>)>();
+        private readonly Queue<T> _queue = new();
+        private readonly List<(bool Persist, Action<T> Handler)> _receivers = new();
 
         public static implicit operator Port<T>(PortSet portSet) => (Port<T>)portSet.PortOf(typeof(T));
 
@@ -67,7 +67,7 @@ namespace Microsoft.Ccr.Core
 
     public class PortSet
     {
-        private readonly Dictionary<Type, IPort> _ports = new Dictionary<Type, IPort>();
+        private readonly Dictionary<Type, IPort> _ports = new();
 
         public IPort PortOf(Type type)
         {

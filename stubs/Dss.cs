@@ -18,6 +18,8 @@ namespace Microsoft.Dss.Core.Attributes
 
     public class DataContractAttribute : Attribute { }
 
+    public class DataMemberAttribute : Attribute { }
+
     public class ServicePortAttribute : Attribute
     {
         public bool AllowMultipleInstances;
