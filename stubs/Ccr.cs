@@ -51,9 +51,7 @@ namespace Microsoft.Ccr.Core
     public static class Arbiter
     {
         public static ITask Receive<T>(bool persist, Port<T> port, Action<T> handler)
-        {
-            return new Activation(() => port.Receive(persist, handler));
-        }
+            => new Activation(() => port.Receive(persist, handler));
 
         private class Activation : ITask
         {
