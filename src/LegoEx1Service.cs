@@ -67,12 +67,12 @@ namespace Robotics.LegoEx1
             // Passing true keeps the receiver active for every update, not just the first.
             Activate(Arbiter.Receive<contact.Update>(true, bumper, BumperHandler));
 
-            xg.XInputGamepadOperations iTemp = new xg.XInputGamepadOperations();
+            xg.XInputGamepadOperations gamepad = new xg.XInputGamepadOperations();
             // The gamepad partner is taken from the partner list rather than created, unlike the
             // bumper and drive.
-            _gamepadPort.Subscribe(iTemp);
-            Activate(Arbiter.Receive<xg.ThumbsticksChanged>(true, iTemp, ThumbstickHandler));
-            Activate(Arbiter.Receive<xg.ButtonsChanged>(true, iTemp, ButtonHandler));
+            _gamepadPort.Subscribe(gamepad);
+            Activate(Arbiter.Receive<xg.ThumbsticksChanged>(true, gamepad, ThumbstickHandler));
+            Activate(Arbiter.Receive<xg.ButtonsChanged>(true, gamepad, ButtonHandler));
         }
         void ThumbstickHandler(xg.ThumbsticksChanged i)
         {
