@@ -74,7 +74,7 @@ namespace Robotics.LegoEx1
             Activate(Arbiter.Receive<xg.ThumbsticksChanged>(true, gamepad, ThumbstickHandler));
             Activate(Arbiter.Receive<xg.ButtonsChanged>(true, gamepad, ButtonHandler));
         }
-        void ThumbstickHandler(xg.ThumbsticksChanged i)
+        void ThumbstickHandler(xg.ThumbsticksChanged sticks)
         {
             // Stick moves are dropped until A has been pressed, so the robot stays still at
             // startup.
@@ -83,8 +83,8 @@ namespace Robotics.LegoEx1
                 drive.SetDrivePowerRequest command = new drive.SetDrivePowerRequest();
                 // Each stick's Y axis drives one wheel directly, tank style: left stick forward
                 // with right stick back spins the robot in place.
-                command.LeftWheelPower = i.Body.LeftY;
-                command.RightWheelPower = i.Body.RightY;
+                command.LeftWheelPower = sticks.Body.LeftY;
+                command.RightWheelPower = sticks.Body.RightY;
                 _drivePort.SetDrivePower(command);
             }
         }
